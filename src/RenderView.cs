@@ -1,0 +1,8 @@
+namespace CSGLPainter
+{
+    /// <summary>
+    /// Bracket one view render pass.
+    /// </summary>
+    public delegate void RenderBegin();
+    public delegate void RenderEnd();
+}
