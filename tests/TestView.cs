@@ -41,7 +41,7 @@ namespace CSGLPainter.Tests
             GLPainterSg.SceneSetBgColor(Scene, 255, 0, 0, 255);
             GLPainterSg.SceneAddTransform(Scene, WorldTransform);
             Painter.SetScene(Scene);
-            Painter.SetInitSceneCamInfo(new RectangleF(0, 0, 100, 50), 1.2f, 0.5f, 4f, 1f);
+            Painter.SetInitSceneCamInfo(new RectangleF(0, 0, 100, 50), 1.2f, 0.5f, 8f, 1f);
         }
 
         /// <summary>
