@@ -11,8 +11,7 @@ namespace Win32
 
         public void Start()
         {
-            m_stopwatch.Reset();
-            m_stopwatch.Start();
+            m_stopwatch.Restart();
         }
 
         public void Stop()

@@ -29,7 +29,7 @@ typedef struct Obj {
     unsigned *items, count;       /* scene: transforms in order */
     unsigned uid;                 /* transform */
     float *verts;                 /* vertex set: count vertices of 3 floats */
-    unsigned ctx, res, vs, scene; /* painter */
+    unsigned vs, scene;           /* painter */
     int w, h;
     unsigned char *fb;            /* painter: w*h RGBA pixels, rows bottom-up */
     void (*cbBst)(void);
@@ -88,7 +88,6 @@ bool ResourceMgrInit(unsigned h, unsigned hContext, const uint16_t *fontDir, int
 {
     Obj *r = get(h, K_RESMGR), *c = get(hContext, K_CONTEXT);
     if (!r || !c || !c->inited) return false;
-    r->ctx = hContext;
     return r->inited = true;
 }
 
@@ -271,8 +270,6 @@ bool PainterInitShared(unsigned h, unsigned hContext, unsigned hResMgr)
 {
     Obj *p = get(h, K_PAINTER), *c = get(hContext, K_CONTEXT), *r = get(hResMgr, K_RESMGR);
     if (!p || !c || !c->inited || !r || !r->inited) return false;
-    p->ctx = hContext;
-    p->res = hResMgr;
     return p->inited = true;
 }
 
