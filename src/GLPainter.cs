@@ -345,12 +345,16 @@ namespace CSGLPainter
 
 			if (m_isMBtnDown)
 			{
-				// Only the sign of the vertical movement matters. Each move event zooms by one
-				// accuracy step around the point where the middle button was pressed.
+				// Only the sign of the vertical movement matters. Each move event with a vertical
+				// change zooms by one accuracy step around the point where the middle button was
+				// pressed.
 				int dif = e.Y - m_mBtnLastPt.Y;
-				float scale = dif>0 ? this.Scalef*m_accuracyScaleDelta : this.Scalef/m_accuracyScaleDelta;
-				ScaleToMouse(m_mBtnClickPt.X, m_mBtnClickPt.Y, scale);
-				PainterUpdate();
+				if (dif != 0)
+				{
+					float scale = dif>0 ? this.Scalef*m_accuracyScaleDelta : this.Scalef/m_accuracyScaleDelta;
+					ScaleToMouse(m_mBtnClickPt.X, m_mBtnClickPt.Y, scale);
+					PainterUpdate();
+				}
 				m_mBtnLastPt.X = e.X;
 				m_mBtnLastPt.Y = e.Y;
 				return;
@@ -711,10 +715,11 @@ namespace CSGLPainter
 			{
 				return;
 			}
+			// The drag-rectangle transform moves from the old scene to every new scene. Setting
+			// the same scene again returns early so it is not added twice.
+			GLPainterSg.SceneRemoveTransform(m_hScene, m_hRBtnRectTrans);
 			m_hScene = hScene;
 			GLPainterRenderer.PainterSetScene(m_hPainter, hScene);
-			// The drag-rectangle transform is added to every new scene. Setting the same scene
-			// again returns early so it is not added twice.
 			GLPainterSg.SceneAddTransform(m_hScene, m_hRBtnRectTrans);
 		}
 
@@ -810,10 +815,13 @@ namespace CSGLPainter
 			GLPainterRenderer.PainterGetFrameBufferRGBA(m_hPainter, rect.X, Height-rect.Bottom, wid, ht, pBits, bufferSize);
 			PainterElement.BmpHelperRGBAToBGRA(pBits, (uint)wid, (uint)ht);
 			PainterElement.BmpHelperInvertRGBADataY(pBits, (uint)wid, (uint)ht);
-			// This Bitmap refers to pBits without copying it. The unmanaged buffer is never freed
-			// here and has to outlive the bitmap.
+			// This Bitmap refers to pBits without copying it, so a copy is returned and the
+			// unmanaged buffer is freed.
 			Bitmap bmp = new Bitmap(wid, ht, linesize, System.Drawing.Imaging.PixelFormat.Format32bppArgb, pBits);
-			return bmp;
+			Bitmap copy = bmp.Clone(new Rectangle(0, 0, wid, ht), bmp.PixelFormat);
+			bmp.Dispose();
+			Marshal.FreeHGlobal(pBits);
+			return copy;
 		}
 
 		private Bitmap GetRenderedBitmap( uint hScene, uint hViewState )
@@ -838,8 +846,11 @@ namespace CSGLPainter
 			IntPtr ptr2 = Marshal.AllocHGlobal(bufferSize);
 			Marshal.Copy(buffer, 0, ptr2, bufferSize);
 			Bitmap bmp = new Bitmap(wid, ht, linesize, System.Drawing.Imaging.PixelFormat.Format32bppArgb, ptr2);
+			Bitmap copy = bmp.Clone(new Rectangle(0, 0, wid, ht), bmp.PixelFormat);
+			bmp.Dispose();
+			Marshal.FreeHGlobal(ptr2);
 			GLPainterSg.RemoveTextureImage(hTexImage);
-			return bmp;
+			return copy;
 		}
 
 		public void MakeCurrent()

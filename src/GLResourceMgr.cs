@@ -29,7 +29,7 @@ namespace CSGLPainter
             m_hResourceMgr = GLPainterRenderer.CreateResMgr();
             // The resource manager is created against the context, so context setup must come
             // first.
-            result = GLPainterRenderer.ResourceMgrInit(
+            result = result && GLPainterRenderer.ResourceMgrInit(
                 m_hResourceMgr, m_hContext, fontPath, GLPainterSg.EAntiAliasing.eAA);
 
             // Hiding happens after setup, so the handle and device context already exist.

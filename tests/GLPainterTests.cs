@@ -164,6 +164,14 @@ namespace CSGLPainter.Tests
                 Assert.Equal(new Size(320, 200), frame.Size);
                 Assert.Equal(Color.FromArgb(255, 0, 0), frame.GetPixel(0, 0));
                 Assert.Equal(Color.FromArgb(255, 0, 0), frame.GetPixel(319, 199));
+                // Each capture's 256 KB pixel buffer is freed, so two hundred captures leave memory
+                // as it was.
+                long before = System.Diagnostics.Process.GetCurrentProcess().WorkingSet64;
+                for (int i = 0; i < 200; i++)
+                {
+                    view.Painter.GetFrameBitmap().Dispose();
+                }
+                Assert.InRange(System.Diagnostics.Process.GetCurrentProcess().WorkingSet64 - before, long.MinValue, 20L << 20);
 
                 string path = Path.Combine(Path.GetTempPath(), "CSGLPainterFrame.bmp");
                 Assert.True(view.Painter.SaveBitmap(path));

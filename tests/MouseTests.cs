@@ -77,7 +77,9 @@ namespace CSGLPainter.Tests
                 view.Painter.PressAt(MouseButtons.Middle, 300, 100);
                 view.Painter.MoveTo(MouseButtons.Middle, 300, 110);
                 view.Painter.MoveTo(MouseButtons.Middle, 290, 130);
-                view.Painter.ReleaseAt(MouseButtons.Middle, 290, 130);
+                // A sideways move has no vertical change and does not zoom.
+                view.Painter.MoveTo(MouseButtons.Middle, 330, 130);
+                view.Painter.ReleaseAt(MouseButtons.Middle, 330, 130);
                 Assert.Equal(1.01f * 1.01f, view.Painter.Scalef, 4);
                 AssertWorldPointAt(view, before, 300, 100);
 
