@@ -632,7 +632,7 @@ namespace CSGLPainter
 				{
 					// Narrows the handle to 32 bits; on a 64-bit process the upper bits are
 					// dropped.
-					return (uint)((IntPtr)m_pDC).ToInt32();
+					return (uint)m_pDC.ToInt32();
 				}
 				return 0;
 			}
