@@ -165,12 +165,14 @@ namespace CSGLPainter.Tests
                 Assert.Equal(Color.FromArgb(255, 0, 0), frame.GetPixel(0, 0));
                 Assert.Equal(Color.FromArgb(255, 0, 0), frame.GetPixel(319, 199));
                 // Each capture's 256 KB pixel buffer is freed, so two hundred captures leave memory
-                // as it was.
+                // as it was; the collections take the managed copies out of the count.
+                System.GC.Collect();
                 long before = System.Diagnostics.Process.GetCurrentProcess().WorkingSet64;
                 for (int i = 0; i < 200; i++)
                 {
                     view.Painter.GetFrameBitmap().Dispose();
                 }
+                System.GC.Collect();
                 Assert.InRange(System.Diagnostics.Process.GetCurrentProcess().WorkingSet64 - before, long.MinValue, 20L << 20);
 
                 string path = Path.Combine(Path.GetTempPath(), "CSGLPainterFrame.bmp");
